@@ -35,8 +35,7 @@ namespace selleLor
 
             // calculate the length of the needed line
             float length;
-            // Distance between the original endpoints; it is taken before start and end are
-            // shifted below.
+            // Distance between the original endpoints; it is taken before start is shifted below.
             Vector2.Distance(ref start, ref end, out length);
 
             // calculate width points
@@ -45,16 +44,13 @@ namespace selleLor
             // calculate angle to rotate line
             var angle = (float)Math.Atan2(end.Y - start.Y, end.X - start.X);
 
-            // expand starting points out and below start point
+            // move the starting point half the width across the line, so the line is centred on
+            // its segment
             var dX = halfWidth * (float)Math.Cos(angle);
             var dY = halfWidth * (float)Math.Sin(angle);
-            start.X -= dX - dY;
-            start.Y -= dX + dY;
-            end.X += dX - dY;
-            end.Y += dX + dX;
+            start.X += dY;
+            start.Y -= dX;
 
-
-            // Only start is used here; the adjusted end value never reaches the draw call.
             spriteBatch.Draw(pixel, start, null, color, angle, Vector2.Zero, new Vector2(length, width), SpriteEffects.None, 0);
         }
 

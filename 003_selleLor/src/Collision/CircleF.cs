@@ -37,10 +37,15 @@ namespace selleLor.Collision {
 		public bool Intersects(CircleF other) {
 			float distance = float.MaxValue;
 			Vector2.DistanceSquared(ref this.center, ref other.center, out distance);
-			// Squared distance is compared with squared radii, which avoids a square root. The
-			// result is true only when one circle's center lies inside or on the other circle;
-			// overlapping edges alone do not count.
-			return (distance <= (this.radius * this.radius)) || (distance <= (other.radius * other.radius));
+			// Squared distance is compared with the squared sum of the radii, which avoids a
+			// square root; circles that only touch count as intersecting.
+			return distance <= (this.radius + other.radius) * (this.radius + other.radius);
+		}
+		/// True for a circle with no radius, such as the default CircleF.
+		public bool IsEmpty {
+			get {
+				return this.radius == 0f;
+			}
 		}
 
 	}
