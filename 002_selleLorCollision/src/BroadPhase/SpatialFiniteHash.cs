@@ -44,11 +44,11 @@ namespace selleLor.Collision.BroadPhase {
                if (manager == null)
                     throw new ArgumentNullException("manager");
 
-               int pairIndex = 0;
                TestCount = 0;
                int count = collidables.Length;
-               // The loop index is passed to the pair manager as the item's slot in the
-               // collidables array.
+               // The loop index and the neighbour's index are passed to the pair manager as the
+               // slots of the two objects in the collidables array, the lower one first, so each
+               // pair is added once under the same ids.
                for (ushort i = 0; i < count; ++i) {
                     ICollidable2D item = collidables[i] as ICollidable2D;
 
@@ -58,8 +58,9 @@ namespace selleLor.Collision.BroadPhase {
                                    // The casts to object force a reference comparison, so an
                                    // overloaded equality operator cannot make an item skip or
                                    // match itself. Pairs of two static objects are never tested.
-                                   if (((object)item) != ((object)obj) && (!item.Static || !obj.Static) && Test(item, obj))
-                                        manager.PairManager.AddPair(i, pairIndex++, item, obj);
+                                   int j = Array.IndexOf(collidables, obj);
+                                   if (((object)item) != ((object)obj) && i < j && (!item.Static || !obj.Static) && Test(item, obj))
+                                        manager.PairManager.AddPair(i, j, item, obj);
                               }
                          }
                     }
