@@ -25,7 +25,8 @@ namespace selleLor.Physic
 
         /// <summary>
         /// This list is internal so that other types in the assembly can register wrapped joints.
-        /// Joints returned by the create methods below are never added to it.
+        /// Only DistanceJoint2D adds itself; the engine joints returned by the create methods below
+        /// are never added to it.
         /// </summary>
         internal selleLor.Collections.FastList<Joint2D> managedJoints;
 
