@@ -46,9 +46,14 @@ namespace selleLor.Collision.BroadPhase {
 
                TestCount = 0;
                int count = collidables.Length;
-               // The loop index and the neighbour's index are passed to the pair manager as the
+               // The loop index and the neighbour's slot are passed to the pair manager as the
                // slots of the two objects in the collidables array, the lower one first, so each
-               // pair is added once under the same ids.
+               // pair is added once under the same ids. The slots are looked up by reference,
+               // once per build, rather than searched for each neighbour.
+               var slots = new Dictionary<ICollidable, int>(count, ReferenceEqualityComparer.Instance);
+               for (int k = 0; k < count; ++k)
+                    if (collidables[k] != null)
+                         slots.TryAdd(collidables[k], k);
                for (ushort i = 0; i < count; ++i) {
                     ICollidable2D item = collidables[i] as ICollidable2D;
 
@@ -58,8 +63,8 @@ namespace selleLor.Collision.BroadPhase {
                                    // The casts to object force a reference comparison, so an
                                    // overloaded equality operator cannot make an item skip or
                                    // match itself. Pairs of two static objects are never tested.
-                                   int j = Array.IndexOf(collidables, obj);
-                                   if (((object)item) != ((object)obj) && i < j && (!item.Static || !obj.Static) && Test(item, obj))
+                                   int j;
+                                   if (((object)item) != ((object)obj) && slots.TryGetValue(obj, out j) && i < j && (!item.Static || !obj.Static) && Test(item, obj))
                                         manager.PairManager.AddPair(i, j, item, obj);
                               }
                          }
