@@ -60,11 +60,12 @@ namespace selleLor.Collision.BroadPhase {
                     if (item != null) {
                          foreach (var obj in GetNearby(item)) {
                               if (obj != null) {
-                                   // The casts to object force a reference comparison, so an
-                                   // overloaded equality operator cannot make an item skip or
-                                   // match itself. Pairs of two static objects are never tested.
+                                   // The slots are matched by reference, so an overloaded
+                                   // equality operator cannot make an item skip or match itself;
+                                   // i < j leaves out the item itself. Pairs of two static objects
+                                   // are never tested.
                                    int j;
-                                   if (((object)item) != ((object)obj) && slots.TryGetValue(obj, out j) && i < j && (!item.Static || !obj.Static) && Test(item, obj))
+                                   if (slots.TryGetValue(obj, out j) && i < j && (!item.Static || !obj.Static) && Test(item, obj))
                                         manager.PairManager.AddPair(i, j, item, obj);
                               }
                          }
