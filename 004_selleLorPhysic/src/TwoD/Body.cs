@@ -22,11 +22,9 @@ namespace selleLor.Physic.TwoD
     /// <summary>
     /// A rigid body, created by World.CreateBody.
     /// </summary>
-    public class Body
+    public class Body : WorldListItem<Body>
     {
         internal readonly Aether.Body body;
-        internal Body m_prev;
-        public Body m_next;
 
         internal Body(Aether.Body body)
         {

@@ -7,11 +7,9 @@ namespace selleLor.Physic.TwoD
     /// A joint between two bodies, created by World.CreateJoint from a JointDef; the def's kind
     /// gives the joint's.
     /// </summary>
-    public abstract class Joint
+    public abstract class Joint : WorldListItem<Joint>
     {
         internal readonly Aether.Joint joint;
-        internal Joint m_prev;
-        public Joint m_next;
 
         internal Joint(Aether.Joint joint)
         {

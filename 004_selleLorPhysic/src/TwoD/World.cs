@@ -68,10 +68,7 @@ namespace selleLor.Physic.TwoD
         {
             var body = new Body(world.CreateBody(def.position, def.angle,
                 def.type == BodyType.DYNAMIC ? Aether.BodyType.Dynamic : Aether.BodyType.Static));
-            body.m_next = bodyList;
-            if (bodyList != null)
-                bodyList.m_prev = body;
-            bodyList = body;
+            body.LinkFirst(ref bodyList);
             return body;
         }
 
@@ -82,16 +79,9 @@ namespace selleLor.Physic.TwoD
         {
             for (Joint j = jointList; j != null; j = j.m_next)
                 if (j.joint.BodyA == body.body || j.joint.BodyB == body.body)
-                    Unlink(j);
+                    j.Unlink(ref jointList);
             world.Remove(body.body);
-
-            if (body.m_prev != null)
-                body.m_prev.m_next = body.m_next;
-            else if (bodyList == body)
-                bodyList = body.m_next;
-            if (body.m_next != null)
-                body.m_next.m_prev = body.m_prev;
-            body.m_prev = body.m_next = null;
+            body.Unlink(ref bodyList);
         }
 
         public Joint CreateJoint(JointDef def)
@@ -99,10 +89,7 @@ namespace selleLor.Physic.TwoD
             Joint joint = def.Create();
             joint.joint.CollideConnected = def.collideConnected;
             world.Add(joint.joint);
-            joint.m_next = jointList;
-            if (jointList != null)
-                jointList.m_prev = joint;
-            jointList = joint;
+            joint.LinkFirst(ref jointList);
             return joint;
         }
 
@@ -114,18 +101,7 @@ namespace selleLor.Physic.TwoD
             if (joint.joint.World == null)
                 return;
             world.Remove(joint.joint);
-            Unlink(joint);
-        }
-
-        private void Unlink(Joint joint)
-        {
-            if (joint.m_prev != null)
-                joint.m_prev.m_next = joint.m_next;
-            else if (jointList == joint)
-                jointList = joint.m_next;
-            if (joint.m_next != null)
-                joint.m_next.m_prev = joint.m_prev;
-            joint.m_prev = null;
+            joint.Unlink(ref jointList);
         }
     }
 }
