@@ -24,7 +24,9 @@ namespace selleLor.Tests
             Assert.Equal(0, list.IndexOf("inserted"));
             Assert.True(list.Contains("item39"));
             Assert.Equal(new[] { "inserted", "item1", "item2" }, list.Take(3).ToArray());
-            Assert.Equal(41, list.Count());
+            list.Insert(0, null);
+            Assert.False(list.Contains("missing"));
+            Assert.Equal(42, list.Count());
 
             list.Clear();
             Assert.Empty(list);
@@ -44,6 +46,12 @@ namespace selleLor.Tests
                 if (list.RandomValue == "light")
                     light++;
             Assert.InRange(light, 4400, 5600);
+
+            list.Add(2, "gone");
+            list.Add(5, "removed");
+            list.RemoveAt(2);
+            Assert.True(list.Remove(new WeightValuePair<string>(5, "removed")));
+            Assert.Equal(4, list.TotalWeight);
 
             list.Clear();
             Assert.Equal(0, list.TotalWeight);

@@ -55,6 +55,12 @@ namespace selleLor.Tests
             Assert.Same(a, pair.object0);
             Assert.Same(b, pair.object1);
             Assert.True(hash.TestCount > 0);
+
+            ICollidable[] atEdge = { new Box(-20, -20, 30, 30), new Box(0, 0, 5, 5) };
+            foreach (Box box in atEdge)
+                hash.RegisterObject(box);
+            hash.BuildCollisionPairs(manager = new CollisionManager(), ref atEdge);
+            Assert.Single(manager.PairManager.Pairs);
         }
 
         [Fact]
@@ -86,6 +92,16 @@ namespace selleLor.Tests
                 Assert.Throws<InvalidOperationException>(() => manager.AddPair(7, 8, "g", "h"));
             }
             Assert.Equal(0, manager.Count);
+
+            manager.AddPair(1, 2, "a", "b");
+            manager.AddPair(3, 4, "c", "d");
+            foreach (var pair in manager.Pairs)
+            {
+                manager.RemovePair(pair.ID0, pair.ID1);
+                break;
+            }
+            Assert.Equal(1, manager.Count);
+            manager.AddPair(5, 6, "e", "f");
         }
 
         [Fact]
@@ -115,6 +131,9 @@ namespace selleLor.Tests
             Assert.Equal(5, arrow.EdgeCount);
             Assert.True(arrow.IsConcave);
             Assert.True(arrow.IsValid);
+            var grown = new Hull2D(new Vector2[0]);
+            grown.AddVertex(new Vector2(1, 1));
+            Assert.Equal(1, grown.VertexCount);
 
             Assert.False(new Hull2D(new Vector2(0, 0), new Vector2(1, 1), new Vector2(2, 2)).IsValid);
             Assert.False(new Hull2D(new Vector2(0, 0), new Vector2(1, 1)).IsValid);

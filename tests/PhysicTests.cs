@@ -102,6 +102,12 @@ namespace selleLor.Tests
             Assert.All(joints, j => Assert.Same(b.Body.body, j.joint.BodyB));
             Assert.All(joints, j => Assert.Same(a.Body.body, j.joint.BodyA));
             Assert.Equal(6, system.World.world.JointList.Count);
+
+            var slider = system.createBox(new Vector2(0, 4), 1, 1);
+            system.createPrismaticJoint(a, slider, Vector2.Zero, Vector2.UnitY);
+            for (int i = 0; i < 30; i++)
+                system.World.Step(1 / 60f);
+            Assert.True(slider.Body.body.Position.Y > 4.5f);
         }
 
         [Fact]
@@ -168,6 +174,13 @@ namespace selleLor.Tests
         [Fact]
         public void SettingAnotherWorldMovesTheUnlockHandling()
         {
+            var controller = new StepController();
+            system.AddController(controller);
+            system.World = new World(Vector2.Zero);
+            system.World.Step(0.1f);
+            system.RemoveController(controller);
+            Assert.Single(controller.Steps);
+
             var old = system.World;
             var doomed = system.createCircle(0, 0, 1);
             EventHandler<TimeStep> switchAway = null;

@@ -35,9 +35,10 @@ namespace Sellelor.PacketSource
         /// </summary>
         public virtual void Close()
         {
-            if (PacketSourceClosedDelegate != null)
+            EventHandler handler = PacketSourceClosedDelegate;
+            if (handler != null)
             {
-                PacketSourceClosedDelegate(this, null);
+                handler(this, null);
             }
         }
 
@@ -60,14 +61,15 @@ namespace Sellelor.PacketSource
         #region methods
 
         /// <summary>
-        /// The field is read twice, so an unsubscribe between the null check and the call from
-        /// another thread could leave a null delegate to invoke.
+        /// The field is read once into a local, so an unsubscribe from another thread cannot leave
+        /// a null delegate to invoke.
         /// </summary>
         protected void ReportPacketReceived(Packet p)
         {
-            if (PacketReceivedDelegate != null)
+            PacketReceiverDelegate handler = PacketReceivedDelegate;
+            if (handler != null)
             {
-                PacketReceivedDelegate(p);
+                handler(p);
             }
         }
 

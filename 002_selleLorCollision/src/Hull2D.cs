@@ -205,9 +205,10 @@ namespace selleLor.Collision
         {
             if (vertexIndex >= vertices.Length)
             {
-                // Capacity doubles when full, for example 3 slots grow to 6, then 12.
+                // Capacity doubles when full, for example 3 slots grow to 6, then 12; an empty
+                // hull grows to one slot.
                 Vector2[] updateArray = (Vector2[])vertices.Clone();
-                vertices = new Vector2[updateArray.Length * 2];
+                vertices = new Vector2[Math.Max(updateArray.Length * 2, 1)];
                 updateArray.CopyTo(vertices, 0);
             }
             vertices[vertexIndex++] = v;

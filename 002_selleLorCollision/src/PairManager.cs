@@ -34,21 +34,27 @@ namespace selleLor.Collision
         {
             get
             {
-                // The lock holds only while the caller keeps enumerating; an enumeration abandoned
-                // early leaves it set and queued removals pending.
+                // The lock holds only while the caller keeps enumerating; an enumeration left
+                // early, by break or an exception, still unlocks and applies queued removals.
                 locked = true;
-                foreach (UserPair<T> item in activePairs.Values)
-                    yield return item;
-                //Once we have finished looping over pairs enumerator get rid of queued pairs.
-                locked = false;
-                // Removals queued by RemovePair during the loop are applied here, once the
-                // dictionary is no longer being enumerated.
-                int totalPairs = pairsToRemove.Count;
-                if (totalPairs > 0)
+                try
                 {
-                    for (int i = 0; i < pairsToRemove.Count; i++)
-                        activePairs.Remove(pairsToRemove[i]);
-                    pairsToRemove.Clear();
+                    foreach (UserPair<T> item in activePairs.Values)
+                        yield return item;
+                }
+                finally
+                {
+                    //Once we have finished looping over pairs enumerator get rid of queued pairs.
+                    locked = false;
+                    // Removals queued by RemovePair during the loop are applied here, once the
+                    // dictionary is no longer being enumerated.
+                    int totalPairs = pairsToRemove.Count;
+                    if (totalPairs > 0)
+                    {
+                        for (int i = 0; i < pairsToRemove.Count; i++)
+                            activePairs.Remove(pairsToRemove[i]);
+                        pairsToRemove.Clear();
+                    }
                 }
             }
         }

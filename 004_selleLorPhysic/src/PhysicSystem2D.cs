@@ -70,10 +70,12 @@ namespace selleLor.Physic
 
                 // The unlock handler is detached from the old world before switching, because
                 // world_WorldUnlock always works on the current world field; left attached, an
-                // unlock of the old world would drain the queues into the new one.
+                // unlock of the old world would drain the queues into the new one. The controllers'
+                // PreSolve handler moves with it.
                 if (world != null)
                 {
                     world.WorldUnlock -= world_WorldUnlock;
+                    world.PreSolve -= world_PreSolve;
                     world = null;
                 }
 
@@ -82,6 +84,8 @@ namespace selleLor.Physic
                 if (world != null)
                 {
                     world.WorldUnlock += world_WorldUnlock;
+                    if (controllers.Count > 0)
+                        world.PreSolve += world_PreSolve;
                 }
             }
         }
@@ -650,7 +654,7 @@ namespace selleLor.Physic
             jd.collideConnected = false;
             jd.localAxis1 = bodyA.Body.GetLocalVector(axis);
             jd.referenceAngle = bodyB.Angle - bodyA.Angle;
-            jd.enableLimit = true;
+            jd.enableLimit = false;
             jd.lowerTranslation = 0.0f;
             jd.upperTranslation = -0.0f;
             jd.localAnchor1 = bodyA.Body.GetLocalPoint(localAnchor);

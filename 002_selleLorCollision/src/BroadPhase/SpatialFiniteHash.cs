@@ -7,6 +7,7 @@
 #region Using Directives
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using selleLor.Collections;
 #endregion
@@ -111,7 +112,7 @@ namespace selleLor.Collision.BroadPhase {
                if (c == null)
                     return;
 
-               foreach (var id in GetIdForObj(c))
+               foreach (var id in GetIdForObj(c).Distinct())
                     buckets[id].Add(c);
           }
 
@@ -132,7 +133,7 @@ namespace selleLor.Collision.BroadPhase {
 
           /// <summary>
           /// Yields one id per corner. When corners share a cell, the same id comes back more than
-          /// once, so an object can be filed, and a neighbour returned, repeatedly.
+          /// once, so callers take each id only once.
           /// </summary>
           private IEnumerable<int> GetIdForObj(ICollidable2D c) {
                Vector2 topLeft = c.WorldBoundingRectangle.TopLeft;
@@ -150,15 +151,14 @@ namespace selleLor.Collision.BroadPhase {
 
           private int AddBucket(float x, float y, float width) {
                // Row-major cell index, col + row * cols. Example: cellSize 64, sceneWidth 640
-               // gives width 10, and point (130, 70) maps to 2 + 1 * 10 = 12.
-               return (int)(Math.Floor(x / cellSize) + Math.Floor(y / cellSize) * width);
+               // gives width 10, and point (130, 70) maps to 2 + 1 * 10 = 12. A point outside the
+               // scene falls in the nearest edge cell.
+               return (int)(Math.Clamp(Math.Floor(x / cellSize), 0, cols - 1) + Math.Clamp(Math.Floor(y / cellSize), 0, rows - 1) * width);
           }
 
 
           private IEnumerable<ICollidable2D> GetNearby(ICollidable2D c) {
-               foreach (var id in GetIdForObj(c)) {
-                    // An id outside 0 to cols * rows - 1 has no bucket, so this lookup throws
-                    // KeyNotFoundException.
+               foreach (var id in GetIdForObj(c).Distinct()) {
                     for (int i = 0; i < buckets[id].Count; ++i) {
                          var obj = buckets[id][i] as ICollidable2D;
                          yield return obj;

@@ -190,9 +190,8 @@ namespace selleLor.Collections
             {
                 for (int i = 0; i < this._size; ++i)
                 {
-                    // Calls Equals on the stored item, so a null element in a reference-type list
-                    // throws here.
-                    if (this._buffer[i].Equals(item))
+                    // Calls Equals on the stored item; a null element matches only a null item.
+                    if (object.Equals(this._buffer[i], item))
                     {
                         return true;
                     }

@@ -61,5 +61,29 @@ namespace selleLor.Collections
 			totalWeights += wvp.Weight;
 			base.Add(wvp);
 		}
+
+		/// <summary>
+		/// Hide the base members that add or drop entries, so the weight total follows them.
+		/// </summary>
+		new public void Insert(int index, WeightValuePair<T> wvp) {
+			totalWeights += wvp.Weight;
+			base.Insert(index, wvp);
+		}
+		new public bool Remove(WeightValuePair<T> wvp) {
+			int index = IndexOf(wvp);
+			if (index == -1)
+				return false;
+			RemoveAt(index);
+			return true;
+		}
+		new public void RemoveAt(int index) {
+			totalWeights -= base[index].Weight;
+			base.RemoveAt(index);
+		}
+		new public void Truncate(int head) {
+			for (int i = head; i < Count; i++)
+				totalWeights -= base[i].Weight;
+			base.Truncate(head);
+		}
 	}
 }

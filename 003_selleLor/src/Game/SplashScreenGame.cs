@@ -40,6 +40,7 @@ namespace selleLor.Game
                 batch.Draw(texture, new RectangleF(Vector2.Zero, GraphicsDevice.Viewport.GetSize()), Microsoft.Xna.Framework.Color.White);
                 batch.End();
                 GraphicsDevice.Present();
+                batch.Dispose();
             }
         }
     }
