@@ -70,10 +70,9 @@ namespace selleLor.Collections
 			base.Insert(index, wvp);
 		}
 		new public bool Remove(WeightValuePair<T> wvp) {
-			int index = IndexOf(wvp);
-			if (index == -1)
+			if (!base.Remove(wvp))
 				return false;
-			RemoveAt(index);
+			totalWeights -= wvp.Weight;
 			return true;
 		}
 		new public void RemoveAt(int index) {
