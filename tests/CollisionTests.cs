@@ -84,6 +84,9 @@ namespace selleLor.Tests
             Assert.True(manager.RemovePair(3, 4));
             Assert.False(manager.RemovePair(3, 4));
             manager.AddPair(5, 6, "e", "f");
+            Assert.NotSame(manager.AddPair(117, 1288, "g", "h"), manager.AddPair(30, 1466, "i", "j"));
+            manager.RemovePair(117, 1288);
+            manager.RemovePair(30, 1466);
 
             foreach (var pair in manager.Pairs)
             {

@@ -134,14 +134,15 @@ namespace selleLor.Collision
                 // lookups.
                 int composite = id1 << 16 | id0;
 
-                // 32 bit integer hash mixing.
+                // 32 bit integer hash mixing. The right shifts are unsigned: a signed shift copies
+                // the sign bit and makes distinct composites share a key.
                 composite = ~composite + (composite << 15);
-                composite = composite ^ (composite >> 12);
+                composite = composite ^ (composite >>> 12);
                 composite = composite + (composite << 2);
-                composite = composite ^ (composite >> 4);
+                composite = composite ^ (composite >>> 4);
                 // Multiplication wraps inside the unchecked block instead of throwing on overflow.
                 composite = composite * 2057;
-                composite = composite ^ (composite >> 16);
+                composite = composite ^ (composite >>> 16);
 
                 return composite;
             }
