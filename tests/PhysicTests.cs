@@ -125,7 +125,7 @@ namespace selleLor.Tests
 
             var doomed = system.createCircle(0, 5, 1);
             var other = system.createCircle(5, 5, 1);
-            var queued = system.createDistanceJoint(anchor, other);
+            var queued = system.createDistanceJoint(anchor, doomed);
             var controller = new StepController(() =>
             {
                 system.destroyBody(doomed);
