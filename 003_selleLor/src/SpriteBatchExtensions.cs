@@ -112,7 +112,7 @@ namespace selleLor
             spriteBatch.Draw(pixel, rectangle.ToRectangle(), color);
         }
 
-        public static void DrawRectangle(this SpriteBatch spriteBtach, float x, float y, float width, float height, Microsoft.Xna.Framework.Color color)
+        public static void DrawRectangle(this SpriteBatch spriteBatch, float x, float y, float width, float height, Microsoft.Xna.Framework.Color color)
         {
             // Copies the cached struct, so the shared field itself is never modified.
             var rect = tempRectF;
@@ -121,8 +121,8 @@ namespace selleLor
             rect.Width = width;
             rect.Height = height;
 
-            spriteBtach.CreatePixel();
-            spriteBtach.Draw(pixel, rect.ToRectangle(), color);
+            spriteBatch.CreatePixel();
+            spriteBatch.Draw(pixel, rect.ToRectangle(), color);
         }
 
         private static void CreatePixel(this SpriteBatch spriteBatch)

@@ -78,16 +78,16 @@ namespace selleLor.Collections
                 {
                     if (value > 0)
                     {
-                        T[] objArray = new T[value];
+                        T[] newBuffer = new T[value];
 
                         if (this._size > 0)
                         {
                             // Only the first _size items are copied, so a capacity below _size
                             // makes Array.Copy throw instead of dropping items.
-                            Array.Copy(this._buffer, 0, objArray, 0, this._size);
+                            Array.Copy(this._buffer, 0, newBuffer, 0, this._size);
                         }
 
-                        this._buffer = objArray;
+                        this._buffer = newBuffer;
                     }
                     else
                     {
@@ -103,14 +103,14 @@ namespace selleLor.Collections
         /// </summary>
         private void AllocateMore()
         {
-            int num = (this._buffer == null) ? 0 : this._buffer.Length;
+            int length = (this._buffer == null) ? 0 : this._buffer.Length;
             // Growth doubles the buffer with a floor of 32: 0 gives 32, 32 gives 64, 64 gives 128.
-            T[] objArray = new T[Math.Max(num << 1, 32)];
-            if (num > 0)
+            T[] newBuffer = new T[Math.Max(length << 1, 32)];
+            if (length > 0)
             {
-                Array.Copy(this._buffer, 0, objArray, 0, num);
+                Array.Copy(this._buffer, 0, newBuffer, 0, length);
             }
-            this._buffer = objArray;
+            this._buffer = newBuffer;
         }
 
         /// <summary>
@@ -225,10 +225,10 @@ namespace selleLor.Collections
 
         public bool Remove(T item)
         {
-            int num = this.IndexOf(item);
-            if (num != -1)
+            int index = this.IndexOf(item);
+            if (index != -1)
             {
-                this.RemoveAt(num);
+                this.RemoveAt(index);
                 return true;
             }
             return false;
