@@ -161,7 +161,7 @@ namespace selleLor.Collision
                         c = c + v;
                     // With no vertices this divides by zero, giving NaN components that are then
                     // cached.
-                    center = c / (float)VertexCount;
+                    center = c / VertexCount;
                 }
                 return center.Value;
             }
@@ -207,9 +207,9 @@ namespace selleLor.Collision
             {
                 // Capacity doubles when full, for example 3 slots grow to 6, then 12; an empty
                 // hull grows to one slot.
-                Vector2[] updateArray = (Vector2[])vertices.Clone();
-                vertices = new Vector2[Math.Max(updateArray.Length * 2, 1)];
-                updateArray.CopyTo(vertices, 0);
+                Vector2[] oldVertices = vertices;
+                vertices = new Vector2[Math.Max(oldVertices.Length * 2, 1)];
+                oldVertices.CopyTo(vertices, 0);
             }
             vertices[vertexIndex++] = v;
             type = PolygonType.UNKNOWN;

@@ -48,8 +48,7 @@ namespace selleLor.Collision
                     locked = false;
                     // Removals queued by RemovePair during the loop are applied here, once the
                     // dictionary is no longer being enumerated.
-                    int totalPairs = pairsToRemove.Count;
-                    if (totalPairs > 0)
+                    if (pairsToRemove.Count > 0)
                     {
                         for (int i = 0; i < pairsToRemove.Count; i++)
                             activePairs.Remove(pairsToRemove[i]);

@@ -9,7 +9,7 @@ namespace selleLor {
 		public static Vector2 GetCenter(this Viewport vp) {
 			// Halves width and height as floats, so an odd width like 801 gives 400.5 rather than
 			// a rounded value.
-			return new Vector2((float)vp.Width*0.5f, (float)vp.Height*0.5f);
+			return new Vector2(vp.Width*0.5f, vp.Height*0.5f);
 		}
 	}
 }

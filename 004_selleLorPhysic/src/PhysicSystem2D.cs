@@ -689,13 +689,11 @@ namespace selleLor.Physic
         public selleLor.Physic.TwoD.LineJoint createLineJoint(RigidBody2D bodyA, Vector2 localAnchorA, RigidBody2D bodyB,
             Vector2 localAnchorB)
         {
-            Vector2 axis = new Vector2(0f, 1f);
-
             selleLor.Physic.TwoD.LineJointDef jd = new selleLor.Physic.TwoD.LineJointDef();
             jd.body1 = bodyA.Body;
             jd.body2 = bodyB.Body;
             jd.collideConnected = false;
-            jd.localAxis1 = axis;
+            jd.localAxis1 = Vector2.UnitY;
             jd.localAnchor1 = localAnchorA;
             jd.localAnchor2 = localAnchorB;
 
